@@ -1,0 +1,20 @@
+using System;
+
+namespace RenviTra
+{
+	internal delegate IntPtr OfnHookProc(IntPtr hWnd, ushort msg, int wParam, int lParam);
+
+	/// <summary>
+	/// Fields run left, top, right, bottom to match the native rectangle order.
+	/// </summary>
+	internal struct RECT
+	{
+		public int left;
+
+		public int top;
+
+		public int right;
+
+		public int bottom;
+	}
+}

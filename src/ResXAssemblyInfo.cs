@@ -1,0 +1,6 @@
+using System.Collections;
+
+internal class ResXAssemblyInfo
+{
+	internal static Hashtable Table;
+}
