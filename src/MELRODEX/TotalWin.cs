@@ -306,6 +306,8 @@ namespace MELRODEX
 		{
 			LevelKnob.ValueChanged -= LevelKnob_ValueChanged;
 			LevelUpDown.OnValueChanged -= LevelUpDown_OnValueChanged;
+			BpmUpDown.OnValueChanged -= BpmUpDown_ValueChanged;
+			FunctionSel.SelectedIndexChanged -= FunctionSel_SelectedIndexChanged;
 			_Level = level;
 			LevelKnob.Value = level;
 			LevelUpDown.Value = level;
@@ -315,6 +317,8 @@ namespace MELRODEX
 			FunctionSel.SelectedIndex = func;
 			LevelKnob.ValueChanged += LevelKnob_ValueChanged;
 			LevelUpDown.OnValueChanged += LevelUpDown_OnValueChanged;
+			BpmUpDown.OnValueChanged += BpmUpDown_ValueChanged;
+			FunctionSel.SelectedIndexChanged += FunctionSel_SelectedIndexChanged;
 		}
 
 		public void GetCurParms(Patch patch)

@@ -63,6 +63,7 @@ namespace RenviTra
 			this.SetStyle(ControlStyles.UserPaint, true);
 			this.SetStyle(ControlStyles.DoubleBuffer, true);
 			this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+			this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 		}
 		public CabiCon(System.ComponentModel.IContainer container):base()
 		{
@@ -71,6 +72,7 @@ namespace RenviTra
 			this.SetStyle(ControlStyles.UserPaint, true);
 			this.SetStyle(ControlStyles.DoubleBuffer, true);
 			this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+			this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 		}
 		private void InitializeComponent()
 		{
