@@ -88,7 +88,7 @@ namespace MELRODEX.Tests
 			for (int i = 0; i < 4; i++)
 			{
 				Form win = device.Win<Form>(windows[i, 0]);
-				device.Run(() => Ui.Call(win, "WndProc", Message.Create(win.Handle, 0x112, (IntPtr)0xF060, IntPtr.Zero)));
+				device.Run(win.Close);
 				Assert.False(win.Visible);
 				device.Run(device.Win<MenuItem>(windows[i, 1]).PerformClick);
 				Assert.True(win.Visible);

@@ -1,4 +1,3 @@
-using Msg = System.Windows.Forms.Message ;
 using System;
 using System.Drawing;
 using System.ComponentModel;
@@ -249,16 +248,6 @@ namespace MELRODEX
 		private void ValUpDown_OnValidateText(object sender, string str, int oldv, ref int newv) {
 			FxType fxType = (FxType)TypeSelector.SelectedItem;
 			FxType.Validation(ref newv, str, fxType.parm[Array.IndexOf(ValUpDowns, sender)], oldv);
-		}
-		protected override void WndProc(ref Msg m)
-		{
-			// WM_SYSCOMMAND with SC_CLOSE: the window is hidden, not destroyed, so it can be shown
-			// again with its state.
-			if(m.Msg == 0x112 && ((int)m.WParam) == 0xF060) {
-				this.Hide();
-				return;
-			}
-			base.WndProc(ref m);
 		}
 	}
 }

@@ -18,6 +18,8 @@ namespace MELRODEX
 		internal FxInfo info;
 
 		private System.Windows.Forms.MainMenu mainMenu1;
+		private System.Windows.Forms.MenuItem EditMenu;
+		private System.Windows.Forms.MenuItem ArrmMenu;
 		private System.Windows.Forms.MenuItem WindowMenu;
 		private System.Windows.Forms.MenuItem TotalMenu;
 		private System.Windows.Forms.MenuItem CabiMenu;
@@ -57,6 +59,7 @@ namespace MELRODEX
 			int y = Top;
 			foreach(Form win in new Form[] { totalWin, cabiWin, wahWin, commWin }) {
 				win.Owner = this;
+				win.FormClosing += new FormClosingEventHandler(this.ToolWin_FormClosing);
 				win.Location = new Point(Right, y);
 				y += win.Height;
 				win.Show();
@@ -83,6 +86,8 @@ namespace MELRODEX
 		{
 			this.components = new System.ComponentModel.Container();
 			this.mainMenu1 = new System.Windows.Forms.MainMenu(this.components);
+			this.EditMenu = new System.Windows.Forms.MenuItem();
+			this.ArrmMenu = new System.Windows.Forms.MenuItem();
 			this.WindowMenu = new System.Windows.Forms.MenuItem();
 			this.TotalMenu = new System.Windows.Forms.MenuItem();
 			this.CabiMenu = new System.Windows.Forms.MenuItem();
@@ -91,7 +96,11 @@ namespace MELRODEX
 			this.MidiName = new System.Windows.Forms.Label();
 			this.WahRoute = new System.Windows.Forms.CheckBox();
 			this.SuspendLayout();
-			this.mainMenu1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.WindowMenu });
+			this.mainMenu1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.EditMenu, this.WindowMenu });
+			this.EditMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.ArrmMenu });
+			this.EditMenu.Text = "&Edit";
+			this.ArrmMenu.Text = "&ARRM RTM Setting...";
+			this.ArrmMenu.Click += new System.EventHandler(this.ArrmMenu_Click);
 			this.WindowMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.TotalMenu, this.CabiMenu, this.WahMenu, this.CommMenu });
 			this.WindowMenu.Text = "&Window";
 			this.TotalMenu.Text = "&Total";
@@ -185,6 +194,46 @@ namespace MELRODEX
 			wahWin.SetRouting(val);
 			// The routing is the first parameter of Wah/EFX1.
 			ParChange(2, 2, val);
+		}
+
+		private void ArrmMenu_Click(object sender, EventArgs e)
+		{
+			using(Arrm arrm = NewArrm()) {
+				arrm.ShowDialog(this);
+				patch.Arrm = arrm.ArrmPar;
+			}
+			EditBufferDump();
+		}
+
+		/// <summary>
+		/// The ARRM dialog set from the patch, its Target list holding Off and then each parameter
+		/// of the Wah/EFX1 window's current type that ARRM can modulate.
+		/// </summary>
+		internal Arrm NewArrm()
+		{
+			Arrm arrm = new Arrm();
+			wahWin.GetCurParms(patch);
+			FxParm[] parm = info.modules[2].types[patch.Efx1Type].parm;
+			// Off points at a real parameter too: the dialog reads it before it looks at the index.
+			arrm.Target.Items.Add(new RtmTarget(0, 2, patch.Efx1Type, 0, "Off"));
+			for(int p=0; p<parm.Length; p++) {
+				if(parm[p].rtm_max > 0)
+					arrm.Target.Items.Add(new RtmTarget(p + 1, 2, patch.Efx1Type, p, parm[p].name));
+			}
+			arrm.ArrmPar = patch.Arrm;
+			return arrm;
+		}
+
+		/// <summary>
+		/// A tool window the user closes only hides, so it keeps its state. Under Mono a window
+		/// manager's close comes as WM_CLOSE, past the SC_CLOSE the windows' WndProc hides on.
+		/// </summary>
+		private void ToolWin_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			if(e.CloseReason == CloseReason.UserClosing) {
+				e.Cancel = true;
+				((Form)sender).Hide();
+			}
 		}
 
 		// The tool windows hide when closed; these show them again.
