@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Text;
 using System.ComponentModel;
 using System.Windows.Forms;
 using WinMM.Midi;
@@ -19,6 +20,8 @@ namespace MELRODEX
 
 		private System.Windows.Forms.MainMenu mainMenu1;
 		private System.Windows.Forms.MenuItem EditMenu;
+		private System.Windows.Forms.MenuItem CopyMenu;
+		private System.Windows.Forms.MenuItem PasteMenu;
 		private System.Windows.Forms.MenuItem ArrmMenu;
 		private System.Windows.Forms.MenuItem WindowMenu;
 		private System.Windows.Forms.MenuItem TotalMenu;
@@ -61,7 +64,8 @@ namespace MELRODEX
 				win.Owner = this;
 				win.FormClosing += new FormClosingEventHandler(this.ToolWin_FormClosing);
 				win.Location = new Point(Right, y);
-				y += win.Height;
+				// A window manager's frame can be taller than the form reckons its own.
+				y += win.Height + SystemInformation.CaptionHeight;
 				win.Show();
 			}
 			// The starting patch: the Total values its designer shows, the rest at their first
@@ -87,6 +91,8 @@ namespace MELRODEX
 			this.components = new System.ComponentModel.Container();
 			this.mainMenu1 = new System.Windows.Forms.MainMenu(this.components);
 			this.EditMenu = new System.Windows.Forms.MenuItem();
+			this.CopyMenu = new System.Windows.Forms.MenuItem();
+			this.PasteMenu = new System.Windows.Forms.MenuItem();
 			this.ArrmMenu = new System.Windows.Forms.MenuItem();
 			this.WindowMenu = new System.Windows.Forms.MenuItem();
 			this.TotalMenu = new System.Windows.Forms.MenuItem();
@@ -97,8 +103,14 @@ namespace MELRODEX
 			this.WahRoute = new System.Windows.Forms.CheckBox();
 			this.SuspendLayout();
 			this.mainMenu1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.EditMenu, this.WindowMenu });
-			this.EditMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.ArrmMenu });
+			this.EditMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.CopyMenu, this.PasteMenu, this.ArrmMenu });
 			this.EditMenu.Text = "&Edit";
+			this.CopyMenu.Shortcut = System.Windows.Forms.Shortcut.CtrlC;
+			this.CopyMenu.Text = "&Copy";
+			this.CopyMenu.Click += new System.EventHandler(this.CopyMenu_Click);
+			this.PasteMenu.Shortcut = System.Windows.Forms.Shortcut.CtrlV;
+			this.PasteMenu.Text = "&Paste";
+			this.PasteMenu.Click += new System.EventHandler(this.PasteMenu_Click);
 			this.ArrmMenu.Text = "&ARRM RTM Setting...";
 			this.ArrmMenu.Click += new System.EventHandler(this.ArrmMenu_Click);
 			this.WindowMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.TotalMenu, this.CabiMenu, this.WahMenu, this.CommMenu });
@@ -194,6 +206,59 @@ namespace MELRODEX
 			wahWin.SetRouting(val);
 			// The routing is the first parameter of Wah/EFX1.
 			ParChange(2, 2, val);
+		}
+
+		private void CopyMenu_Click(object sender, EventArgs e)
+		{
+			Clipboard.SetText(CopyText());
+		}
+
+		private void PasteMenu_Click(object sender, EventArgs e)
+		{
+			PasteText(Clipboard.GetText());
+		}
+
+		/// <summary>
+		/// The patch as text, a line of the form "  Name { ... }" for the cabinet and one for the
+		/// pedal function.
+		/// </summary>
+		internal string CopyText()
+		{
+			totalWin.GetCurParms(patch);
+			cabiWin.GetCurParms(patch);
+			StringBuilder sb = new StringBuilder();
+			cabiWin.MakeClipStr(patch, sb);
+			sb.AppendFormat("  PedalFunc {{ {0} }}\n", totalWin.GetPFuncStr(patch.PedalFunction));
+			return sb.ToString();
+		}
+
+		/// <summary>
+		/// Loads the lines of CopyText's form into the Cabinet and Total windows and sends the edit
+		/// buffer; a line it doesn't know is skipped.
+		/// </summary>
+		internal void PasteText(string text)
+		{
+			totalWin.GetCurParms(patch);
+			cabiWin.GetCurParms(patch);
+			foreach(string line in text.Split('\n')) {
+				int open = line.IndexOf('{');
+				int close = line.LastIndexOf('}');
+				if(open < 0 || close < open)
+					continue;
+				string name = line.Substring(0, open).Trim();
+				string body = line.Substring(open + 1, close - open - 1);
+				if(name == "Cabi") {
+					// ParseClipStr only sets "on" and "condenser": off and Dynamic are the zero.
+					Patch.CabiParm cabi = new Patch.CabiParm();
+					cabiWin.ParseClipStr(body, ref cabi);
+					patch.Cabi = cabi;
+				} else if(name == "PedalFunc") {
+					totalWin.ParsePFunc(body, patch);
+				}
+			}
+			cabiWin.InitPatchParms(patch.Cabi);
+			totalWin.InitPatchParms(patch.PatchLevel, patch.Tempo, patch.PedalFunction);
+			EditBufferDump();
 		}
 
 		private void ArrmMenu_Click(object sender, EventArgs e)
