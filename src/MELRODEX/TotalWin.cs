@@ -300,6 +300,23 @@ namespace MELRODEX
 		}
 
 		/// <summary>
+		/// With KeyPreview on, the T key taps the tempo wherever the focus is in this window, and
+		/// goes no further.
+		/// </summary>
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			if (e.KeyData == Keys.T)
+			{
+				TrigTapping();
+				// The BPM setter sends nothing, so the tempo is sent as BpmUpDown_ValueChanged does.
+				MainWin.FMainWin.ParChange(11, 0, BPM - 40);
+				e.SuppressKeyPress = true;
+				return;
+			}
+			base.OnKeyDown(e);
+		}
+
+		/// <summary>
 		/// Loads a patch without raising change events, so nothing is sent back to the main window.
 		/// </summary>
 		public void InitPatchParms(int level, int bpm, int func)
