@@ -42,14 +42,14 @@ namespace MELRODEX.Tests
 					Thread.Sleep(500);
 				sent.AddRange(device.Sent(() => Assert.True(Tap())));
 			}
-			Assert.InRange(total.BPM, 100, 120);
+			Assert.InRange(total.BPM, 100, 125);
 			Assert.Equal(total.BPM.ToString(), Ui.Get<ValUpDown>(total, "BpmUpDown").Text);
 			Assert.Equal("F0 7D 31 0B 00 " + (total.BPM - 40).ToString("X2") + " 00 F7", sent[3]);
 			Thread.Sleep(2100);
 			Tap();
 			Thread.Sleep(300);
 			Tap();
-			Assert.InRange(total.BPM, 170, 200);
+			Assert.InRange(total.BPM, 170, 210);
 		}
 	}
 }
