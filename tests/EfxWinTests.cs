@@ -18,12 +18,18 @@ namespace MELRODEX.Tests
 			wah = device.Win<WahWin>("wahWin");
 		}
 
-		private void Load(int type, params int[] parms)
+		private static Patch WahPatch(int type, params int[] parms)
 		{
 			Patch patch = new Patch();
 			patch.Efx1OnOff = true;
 			patch.Efx1Type = type;
 			patch.Efx1Parm = parms;
+			return patch;
+		}
+
+		private void Load(int type, params int[] parms)
+		{
+			Patch patch = WahPatch(type, parms);
 			device.Run(() => wah.InitPatchParms(patch));
 		}
 
@@ -31,10 +37,7 @@ namespace MELRODEX.Tests
 		public void InitPatchParmsShowsThePatchAndSendsNothing()
 		{
 			Load(0, 0, 0, 0, 0);
-			Patch patch = new Patch();
-			patch.Efx1OnOff = true;
-			patch.Efx1Type = 1;
-			patch.Efx1Parm = new[] { 60, 3, 2, 130 };
+			Patch patch = WahPatch(1, 60, 3, 2, 130);
 			List<string> sent = device.Sent(() => wah.InitPatchParms(patch));
 			Assert.Empty(sent);
 			Assert.Equal("Tremolo", Ui.Get<ComboBox>(wah, "TypeSelector").Text);

@@ -45,9 +45,6 @@ namespace MELRODEX
 
 		public EfxWin():base() {
 			InitializeComponent();
-			ParmLabels = new Label[] { ParmLabel1, ParmLabel2, ParmLabel3, ParmLabel4 };
-			ParmKnobs = new Knob[] { ParmKnob1, ParmKnob2, ParmKnob3, ParmKnob4 };
-			ValUpDowns = new ValUpDown[] { ValUpDown1, ValUpDown2, ValUpDown3, ValUpDown4 };
 		}
 		protected override void Dispose( bool disposing )
 		{
@@ -87,42 +84,42 @@ namespace MELRODEX
 			this.TypeSelector.Size = new System.Drawing.Size(140, 22);
 			this.TypeSelector.TabIndex = 1;
 			this.TypeSelector.SelectedIndexChanged += new System.EventHandler(this.TypeSelector_SelectedIndexChanged);
-			Label[] labels = { ParmLabel1, ParmLabel2, ParmLabel3, ParmLabel4 };
-			Knob[] knobs = { ParmKnob1, ParmKnob2, ParmKnob3, ParmKnob4 };
-			ValUpDown[] upDowns = { ValUpDown1, ValUpDown2, ValUpDown3, ValUpDown4 };
+			ParmLabels = new Label[] { ParmLabel1, ParmLabel2, ParmLabel3, ParmLabel4 };
+			ParmKnobs = new Knob[] { ParmKnob1, ParmKnob2, ParmKnob3, ParmKnob4 };
+			ValUpDowns = new ValUpDown[] { ValUpDown1, ValUpDown2, ValUpDown3, ValUpDown4 };
 			// Four columns of 88 pixels: name, knob and value of each parameter.
 			for(int i=0; i<4; i++) {
 				int x = 40 + i * 88;
-				labels[i].BackColor = System.Drawing.Color.Transparent;
-				labels[i].ForeColor = System.Drawing.Color.White;
-				labels[i].Location = new System.Drawing.Point(x, 34);
-				labels[i].Size = new System.Drawing.Size(84, 14);
-				labels[i].TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-				knobs[i].BackColor = System.Drawing.Color.Transparent;
-				knobs[i].ForeColor = System.Drawing.Color.White;
-				knobs[i].LineSize = 2f;
-				knobs[i].Location = new System.Drawing.Point(x + 26, 48);
-				knobs[i].MarkBehind = 40f;
-				knobs[i].MarkerSize = 90f;
-				knobs[i].OuterBehind = 70f;
-				knobs[i].OuterColor = System.Drawing.Color.Gold;
-				knobs[i].ShowLargeScale = true;
-				knobs[i].Size = new System.Drawing.Size(32, 32);
-				knobs[i].TabIndex = 2 + i * 2;
-				knobs[i].ValueChanged += new RenviTra.ValueChangedEventHandler(this.ParmKnob_ValueChanged);
-				upDowns[i].BackColor = System.Drawing.Color.Black;
-				upDowns[i].BorderStyle = System.Windows.Forms.BorderStyle.None;
-				upDowns[i].ForeColor = System.Drawing.Color.Gold;
-				upDowns[i].Location = new System.Drawing.Point(x + 6, 82);
-				upDowns[i].Size = new System.Drawing.Size(72, 13);
-				upDowns[i].TabIndex = 3 + i * 2;
-				upDowns[i].TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
-				upDowns[i].OnUpdateText += new RenviTra.ValUpDown.UpDownEditedHandler(this.ValUpDown_OnUpdateText);
-				upDowns[i].OnValueChanged += new RenviTra.ValUpDown.ValueChangedHandler(this.ValUpDown_OnValueChanged);
-				upDowns[i].OnValidateText += new RenviTra.ValUpDown.UpDownValidatedHandler(this.ValUpDown_OnValidateText);
-				this.Controls.Add(labels[i]);
-				this.Controls.Add(knobs[i]);
-				this.Controls.Add(upDowns[i]);
+				ParmLabels[i].BackColor = System.Drawing.Color.Transparent;
+				ParmLabels[i].ForeColor = System.Drawing.Color.White;
+				ParmLabels[i].Location = new System.Drawing.Point(x, 34);
+				ParmLabels[i].Size = new System.Drawing.Size(84, 14);
+				ParmLabels[i].TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+				ParmKnobs[i].BackColor = System.Drawing.Color.Transparent;
+				ParmKnobs[i].ForeColor = System.Drawing.Color.White;
+				ParmKnobs[i].LineSize = 2f;
+				ParmKnobs[i].Location = new System.Drawing.Point(x + 26, 48);
+				ParmKnobs[i].MarkBehind = 40f;
+				ParmKnobs[i].MarkerSize = 90f;
+				ParmKnobs[i].OuterBehind = 70f;
+				ParmKnobs[i].OuterColor = System.Drawing.Color.Gold;
+				ParmKnobs[i].ShowLargeScale = true;
+				ParmKnobs[i].Size = new System.Drawing.Size(32, 32);
+				ParmKnobs[i].TabIndex = 2 + i * 2;
+				ParmKnobs[i].ValueChanged += new RenviTra.ValueChangedEventHandler(this.ParmKnob_ValueChanged);
+				ValUpDowns[i].BackColor = System.Drawing.Color.Black;
+				ValUpDowns[i].BorderStyle = System.Windows.Forms.BorderStyle.None;
+				ValUpDowns[i].ForeColor = System.Drawing.Color.Gold;
+				ValUpDowns[i].Location = new System.Drawing.Point(x + 6, 82);
+				ValUpDowns[i].Size = new System.Drawing.Size(72, 13);
+				ValUpDowns[i].TabIndex = 3 + i * 2;
+				ValUpDowns[i].TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+				ValUpDowns[i].OnUpdateText += new RenviTra.ValUpDown.UpDownEditedHandler(this.ValUpDown_OnUpdateText);
+				ValUpDowns[i].OnValueChanged += new RenviTra.ValUpDown.ValueChangedHandler(this.ValUpDown_OnValueChanged);
+				ValUpDowns[i].OnValidateText += new RenviTra.ValUpDown.UpDownValidatedHandler(this.ValUpDown_OnValidateText);
+				this.Controls.Add(ParmLabels[i]);
+				this.Controls.Add(ParmKnobs[i]);
+				this.Controls.Add(ValUpDowns[i]);
 			}
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(388, 98);

@@ -94,19 +94,24 @@ namespace RenviTra
 		public bool ShowLargeScale { get { return _ShowLargeScale; } set { _ShowLargeScale = value; Refresh(); } }
 		public bool ShowSmallScale { get { return _ShowSmallScale; } set { _ShowSmallScale = value; Refresh(); } }
 
+		private float Radius(float percent)
+		{
+			return (Math.Min(Width, Height) / 2f - 1) * percent / 100;
+		}
+
 		/// <summary>
 		/// The point at the given percent of the radius, in the direction of angle degrees.
 		/// </summary>
 		private PointF Polar(float percent, float angle)
 		{
-			float r = (Math.Min(Width, Height) / 2f - 1) * percent / 100;
+			float r = Radius(percent);
 			double a = angle * Math.PI / 180;
 			return new PointF(Width / 2f + r * (float)Math.Cos(a), Height / 2f + r * (float)Math.Sin(a));
 		}
 
 		private RectangleF Circle(float percent)
 		{
-			float r = (Math.Min(Width, Height) / 2f - 1) * percent / 100;
+			float r = Radius(percent);
 			return new RectangleF(Width / 2f - r, Height / 2f - r, r * 2, r * 2);
 		}
 
