@@ -140,7 +140,9 @@ namespace MELRODEX
 			this.Controls.Add(this.MidiName);
 			this.Font = new System.Drawing.Font("Arial", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
-			this.Location = new System.Drawing.Point(8, 8);
+			// Far enough in that the ARRM dialog, centred on this smaller window, stands whole on the
+			// screen.
+			this.Location = new System.Drawing.Point(40, 80);
 			this.MaximizeBox = false;
 			this.Menu = this.mainMenu1;
 			this.Name = "MainWin";
