@@ -113,6 +113,27 @@ namespace MELRODEX.Tests
 		}
 
 		[Fact]
+		public void TGrWinRendersItsBackgroundAgainWhenTheFrameOrTheGradientChanges()
+		{
+			TGrWin win = new TGrWin();
+			win.BgPat = Plain(Color.Gray);
+			Bitmap canvas = new Bitmap(4, 4);
+			Paint(win, canvas);
+			Bitmap first = Ui.Get<Bitmap>(win, "offBmp");
+			// The corner is darkened by the top and the left frame, 128 to 64 to 32, with the
+			// gradient's near-black start added.
+			Assert.InRange(canvas.GetPixel(1, 1).R, 32, 40);
+			win.FrameDepth = 0;
+			Paint(win, canvas);
+			Assert.InRange(canvas.GetPixel(1, 1).R, 128, 136);
+			win.GraStart = Color.White;
+			Paint(win, canvas);
+			Assert.Equal(255, canvas.GetPixel(1, 1).R);
+			// The background it replaced is freed.
+			Assert.Throws<ArgumentException>(() => first.Width);
+		}
+
+		[Fact]
 		public void BmpRadioPaintsThePictureOfItsCheckedState()
 		{
 			BmpRadio radio = new BmpRadio();

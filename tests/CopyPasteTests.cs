@@ -53,6 +53,13 @@ namespace MELRODEX.Tests
 			device.Run(() => device.Main.PasteText("  Amp { Clean }\n  Cabi { off , large , middle , Dynamic }\n  PedalFunc { Bypass OnOff }\n"));
 			Assert.False(cabi.OnOff);
 			Assert.Equal(new[] { 0, 1, 2, 5 }, new[] { cabi.MicType, cabi.MicPosition, cabi.Depth, total.Function });
+			// Parsed onto a cabinet that is on with the condenser mic, off and Dynamic still take.
+			Patch.CabiParm parm = new Patch.CabiParm();
+			parm.onoff = true;
+			parm.parm1 = 1;
+			cabi.ParseClipStr(" off , large , middle , Dynamic ", ref parm);
+			Assert.False(parm.onoff);
+			Assert.Equal(0, parm.parm1);
 		}
 	}
 }

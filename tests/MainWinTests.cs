@@ -94,6 +94,14 @@ namespace MELRODEX.Tests
 				Assert.True(win.Visible);
 			}
 			Assert.Equal("new strings", comm.Comment.Text);
+			// SC_CLOSE with the low bits the system sets, as a double click on the window's icon sends.
+			foreach (string name in new[] { "totalWin", "cabiWin", "commWin" })
+			{
+				Form win = device.Win<Form>(name);
+				device.Run(() => Ui.Call(win, "WndProc", Message.Create(win.Handle, 0x112, (IntPtr)0xF063, IntPtr.Zero)));
+				Assert.False(win.IsDisposed || win.Visible);
+				device.Run(win.Show);
+			}
 		}
 	}
 }

@@ -106,6 +106,8 @@ namespace MELRODEX
 				if (components != null) {
 					components.Dispose();
 				}
+				_OffScreen.Dispose();
+				_OffScreenImage.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -361,6 +363,10 @@ namespace MELRODEX
 
 		private void ArrmEditor_Resize(object sender, System.EventArgs e) {
 			// off screen surface
+			if (_OffScreen != null) {
+				_OffScreen.Dispose();
+				_OffScreenImage.Dispose();
+			}
 			_OffScreenImage	=	new Bitmap(ArrmEditor.Width, ArrmEditor.Height);
 			_OffScreen		=	Graphics.FromImage(_OffScreenImage);
 
@@ -392,15 +398,18 @@ namespace MELRODEX
 
 			//	下
 			float	min		= (float)((Min.Max - Min.Value) / (float)Min.Max * h);
+			pen1.Dispose();
 			pen1			= new Pen(Color.Blue, 1.0f);
 			pen1.DashStyle	= DashStyle.Solid;
 			_OffScreen.DrawLine(pen1, 0, min + y0, w, min + y0);
 
 			//	上
 			float	max		= (float)((Max.Max - Max.Value) / (float)Max.Max * h);
+			pen1.Dispose();
 			pen1			= new Pen(Color.Red, 1.0f);
 			pen1.DashStyle	= DashStyle.Solid;
 			_OffScreen.DrawLine(pen1, 0, max + y0, w, max + y0);
+			pen1.Dispose();
 
 			//	ウェーブ
 			float	amp		= (float)(Math.Abs(min - max) / 2);
@@ -413,6 +422,7 @@ namespace MELRODEX
 				pnts[i].Y	= WaveFunc(i / 2f, xstep) * amp + (min + max) / 2 + y0;
 			}
 			_OffScreen.DrawLines(pen2, pnts);
+			pen2.Dispose();
 			
 
 			//	ウィンドウに書く
@@ -611,7 +621,9 @@ namespace MELRODEX
 			Rectangle	rect	= e.Bounds;
 			e.Graphics.DrawImage(img, rect.Left, rect.Top);
 			// Text starts right of the icon so the two do not overlap.
-			e.Graphics.DrawString(str, e.Font, new SolidBrush(e.ForeColor), (float)(rect.Left + img.Width), (float)(rect.Top));
+			using (SolidBrush brush = new SolidBrush(e.ForeColor)) {
+				e.Graphics.DrawString(str, e.Font, brush, (float)(rect.Left + img.Width), (float)(rect.Top));
+			}
 		}
 	}
 }

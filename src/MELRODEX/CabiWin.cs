@@ -351,7 +351,8 @@ namespace MELRODEX
 			// WM_SYSCOMMAND with SC_CLOSE: the window is hidden, not destroyed, so it can be shown
 			// again with its state.
 			if(m.Msg == 0x112) {
-				if(((int)m.WParam) == 0xF060) {
+				// The low four bits of wParam are the system's own, as in a double click on the icon.
+				if((((int)m.WParam) & 0xFFF0) == 0xF060) {
 					// close
 					this.Hide();
 					// Restoring Normal state keeps a later Show from bringing the window back
@@ -405,9 +406,11 @@ namespace MELRODEX
 			for(int i=0; i<substr.Length; i++) {
 				switch(i) {
 					case 0:
-						// Only "on" is acted on here. Any other text leaves onoff unchanged.
+						// "on" and "off" are acted on here. Any other text leaves onoff unchanged.
 						if(substr[i].Trim().ToLower() == "on")
 							parm.onoff = true;
+						else if(substr[i].Trim().ToLower() == "off")
+							parm.onoff = false;
 						break;
 					case 1:
 						switch(substr[i].Trim().ToLower()) {
@@ -436,10 +439,12 @@ namespace MELRODEX
 						}
 						break;
 					case 3:
-						// Only "condenser" is acted on here. Any other text leaves parm1
-						// unchanged.
+						// "condenser" and "dynamic" are acted on here. Any other text leaves
+						// parm1 unchanged.
 						if(substr[i].Trim().ToLower() == "condenser")
 							parm.parm1 = 1;
+						else if(substr[i].Trim().ToLower() == "dynamic")
+							parm.parm1 = 0;
 						break;
 				}
 			}

@@ -69,7 +69,8 @@ namespace MELRODEX
 			// WM_SYSCOMMAND with SC_CLOSE: the window is hidden instead of closed, so the Comment
 			// text survives and the form can be shown again.
 			if(m.Msg == 0x112) {
-				if(((int)m.WParam) == 0xF060) {
+				// The low four bits of wParam are the system's own, as in a double click on the icon.
+				if((((int)m.WParam) & 0xFFF0) == 0xF060) {
 					// close
 					this.Hide();
 					return;

@@ -250,7 +250,7 @@ namespace MELRODEX
 				string name = line.Substring(0, open).Trim();
 				string body = line.Substring(open + 1, close - open - 1);
 				if(name == "Cabi") {
-					// ParseClipStr only sets "on" and "condenser": off and Dynamic are the zero.
+					// On a fresh parm, a field the text leaves out or doesn't know reads as zero.
 					Patch.CabiParm cabi = new Patch.CabiParm();
 					cabiWin.ParseClipStr(body, ref cabi);
 					patch.Cabi = cabi;

@@ -39,6 +39,7 @@ namespace MELRODEX
 			set
 			{
 				this._GraStart = value;
+				needRender = true;		// 背景レンダリング要求
 				this.Refresh();			// 即再描画
 			}
 		}
@@ -49,6 +50,7 @@ namespace MELRODEX
 			set
 			{
 				this._GraEnd = value;
+				needRender = true;		// 背景レンダリング要求
 				this.Refresh();			// 即再描画
 			}
 		}
@@ -64,6 +66,7 @@ namespace MELRODEX
 			set
 			{
 				this._GraAngle = value;
+				needRender = true;		// 背景レンダリング要求
 				this.Refresh();			// 即再描画
 			}
 		}
@@ -81,6 +84,7 @@ namespace MELRODEX
 			    // Values outside 0..10 are ignored and the old size is kept.
 			    if(0<= value && value <=10){
 					this._FrameSize = value;
+					needRender = true;		// 背景レンダリング要求
 					this.Refresh();			// 即再描画
 				}
 			}
@@ -100,6 +104,7 @@ namespace MELRODEX
 			    // requires.
 			    if(0<= value && value <=100){
 					this._FrameDepth = value;
+					needRender = true;		// 背景レンダリング要求
 					this.Refresh();			// 即再描画
 				}
 			}
@@ -245,6 +250,7 @@ namespace MELRODEX
 		
 		void MakeBG(){
 			if(needRender){
+				if(offBmp != null)offBmp.Dispose();
 				offBmp = new Bitmap(ClientSize.Width,ClientSize.Height);
 				Graphics fg = Graphics.FromImage(offBmp);
 				
@@ -271,14 +277,20 @@ namespace MELRODEX
 				if(BgPat != null){
 					TextureBrush brush = new TextureBrush(BgPat);
 					fg.FillRectangle(brush,ClientRectangle);
+					brush.Dispose();
 					// ３Dフレームを付加する
 					Frame3d(ref offBmp);
 				}
 				
 				// オフスクリーンと背景合成
 				AddBitmaps(ref offBmp,ref offBmp2);		// 自分が左項になる。
+				gradB.Dispose();
+				fg2.Dispose();
+				fg.Dispose();
+				offBmp2.Dispose();
 			}
-			// Later paints reuse offBmp until a resize or a BgPat change sets the flag again.
+			// Later paints reuse offBmp until a resize or a change of BgPat, the gradient or the frame
+			// sets the flag again.
 			needRender = false;
 		}
 		

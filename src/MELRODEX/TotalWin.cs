@@ -399,7 +399,7 @@ namespace MELRODEX
 		{
 			// WM_SYSCOMMAND with SC_CLOSE: the window is hidden instead of closed so it can be
 			// shown again.
-			if (m.Msg == 274 && m.WParam.ToInt32() == 61536)
+			if (m.Msg == 274 && (m.WParam.ToInt32() & 0xFFF0) == 61536)
 			{
 				Hide();
 				if (base.WindowState != FormWindowState.Normal)

@@ -91,17 +91,19 @@ namespace RenviTra
 					pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
 					e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 					e.Graphics.DrawEllipse(pen, rect);
+					pen.Dispose();
 				}
 				if(_Indicator != null) {
 					e.Graphics.DrawImage(_Indicator, this.Width-_Indicator.Width, 0);
 				} else {
 					int x = _CenterX + _Radius/2;
 					int y = _CenterY - _Radius/2-4;
-					Pen pen = new Pen(new SolidBrush(Color.Red), 3.0F);
+					Pen pen = new Pen(Color.Red, 3.0F);
 					pen.StartCap = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
 					pen.EndCap = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
 					e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 					e.Graphics.DrawLine(pen, x, y, x+14, y);
+					pen.Dispose();
 				}
 			}
 			// MicIndex 1 selects the second image. Any other value falls back to Mic1.

@@ -265,6 +265,7 @@ namespace RenviTra
 					// Width-1 and Height-1 keep the right and bottom edges inside the client area;
 					// for the default 25x25 size the outline spans pixels 0 to 24.
 					e.Graphics.DrawRectangle(pen, 0, 0, Width-1, Height-1);
+					pen.Dispose();
 				}
 			}
 		}

@@ -18,10 +18,13 @@ typedef struct {
 /* Mirrors WinMM.Midi.MidiHeader. */
 typedef struct {
 	unsigned char *data;
-	int32_t bufferLength, bytesRecorded, user, flags;
+	int32_t bufferLength, bytesRecorded;
+	uintptr_t user;
+	int32_t flags;
 	void *next;
-	int32_t reserved, offset;
-	int32_t reservedArray[4];
+	uintptr_t reserved;
+	int32_t offset;
+	uintptr_t reservedArray[8];
 } MidiHeader;
 
 #define MMSYSERR_BADDEVICEID 2

@@ -14,17 +14,17 @@ namespace WinMM.Midi
 
 		public int bytesRecorded;
 
-		public int user;
+		public IntPtr user;
 
 		public int flags;
 
 		public IntPtr next;
 
-		public int reserved;
+		public IntPtr reserved;
 
 		public int offset;
 
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
-		public int[] reservedArray;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+		public IntPtr[] reservedArray;
 	}
 }
