@@ -1,12 +1,8 @@
-using Msg = System.Windows.Forms.Message ;
 using System;
 using System.Text;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Resources = System.Resources.ResourceManager ;
-using Base = System.Windows.Forms.Form ;
-using FormClosingEventArgs = System.Windows.Forms.FormClosingEventArgs ;
 using RenviTra;
 
 namespace MELRODEX
@@ -44,7 +40,7 @@ namespace MELRODEX
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			Resources resources = new System.Resources.ResourceManager(typeof(CabiWin));
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(CabiWin));
 			this.ModOnOff = new RenviTra.OnOffButton(components);
 			this.ToggleBtnImage = new System.Windows.Forms.ImageList(components);
 			this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
@@ -346,7 +342,7 @@ namespace MELRODEX
 			MicPosition = val;
 			MainWin.FMainWin.ParChange(7, 3, val);
 		}
-		protected override void WndProc(ref Msg m)
+		protected override void WndProc(ref Message m)
 		{
 			// WM_SYSCOMMAND with SC_CLOSE: the window is hidden, not destroyed, so it can be shown
 			// again with its state.

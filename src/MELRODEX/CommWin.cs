@@ -1,10 +1,7 @@
-using Msg = System.Windows.Forms.Message ;
 using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Resources = System.Resources.ResourceManager ;
-using Base = System.Windows.Forms.Form ;
 
 namespace MELRODEX
 {
@@ -35,7 +32,7 @@ namespace MELRODEX
 		#region Windows Form Designer generated code
 		private void InitializeComponent()
 		{
-			Resources resources = new System.Resources.ResourceManager(typeof(CommWin));
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(CommWin));
 			this.Comment = new System.Windows.Forms.TextBox();
 			this.SuspendLayout();
 			this.Comment.AcceptsReturn = true;
@@ -64,7 +61,7 @@ namespace MELRODEX
 		}
 		#endregion
 
-		protected override void WndProc(ref Msg m)
+		protected override void WndProc(ref Message m)
 		{
 			// WM_SYSCOMMAND with SC_CLOSE: the window is hidden instead of closed, so the Comment
 			// text survives and the form can be shown again.

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Resources = System.Resources.ResourceManager ;
 using RenviTra;
 
 namespace MELRODEX
@@ -55,7 +54,7 @@ namespace MELRODEX
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			Resources resources = new System.Resources.ResourceManager(typeof(EfxWin));
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(EfxWin));
 			this.ModOnOff = new RenviTra.OnOffButton(components);
 			this.TypeSelector = new System.Windows.Forms.ComboBox();
 			this.ParmLabel1 = new System.Windows.Forms.Label();

@@ -1,9 +1,7 @@
-using Msg = System.Windows.Forms.Message ;
 using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Base = System.String;
 
 namespace RenviTra
 {
