@@ -29,7 +29,7 @@ namespace RenviTra
 		/// Out-of-range or unchanged values are ignored, so arrow keys stop at the ends and
 		/// listeners fire only on a real change. The event is raised before the repaint.
 		/// </summary>
-		public int Value{get{return _Value;} set{if(0<=value&&value<=_Max&&value!=_Value){_Value=value;if(w!=null)w(this,_Value);Refresh();}}}
+		public int Value{get{return _Value;} set{if(0<=value&&value<=_Max&&value!=_Value){_Value=value;if(valueChangedHandler!=null)valueChangedHandler(this,_Value);Refresh();}}}
 		public int CenterX{get{return _CenterX;} set{ _CenterX=value;Refresh(); }}
 		public int CenterY{get{return _CenterY;} set{ _CenterY=value;Refresh(); }}
 		public int Radius{get{return _Radius;} set{ _Radius=value;Refresh(); }}
@@ -40,16 +40,16 @@ namespace RenviTra
 		public Bitmap FocusRing{get{return _FocusRing;} set{ _FocusRing=value;Refresh(); }}
 
 		public delegate void ValueChangedHandler(object sender, int val);
-		private ValueChangedHandler w;
+		private ValueChangedHandler valueChangedHandler;
 		public event ValueChangedHandler OnValueChanged {
 			// Handlers are added and removed under a lock on this instance.
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add {
-				w += value;
+				valueChangedHandler += value;
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove {
-				w -= value;
+				valueChangedHandler -= value;
 			}
 		}
 
