@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using WinMM.Midi;
 
 namespace RenviTra
 {
@@ -158,12 +157,12 @@ namespace RenviTra
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				this.upDownHandler = (UpDownEventHandler)System.Delegate.Combine(this.upDownHandler, value);
+				this.upDownHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				this.upDownHandler = (UpDownEventHandler)System.Delegate.Remove(this.upDownHandler, value);
+				this.upDownHandler -= value;
 			}
 		}
 
@@ -172,12 +171,12 @@ namespace RenviTra
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				this.updateTextHandler = (UpDownEditedHandler)System.Delegate.Combine(this.updateTextHandler, value);
+				this.updateTextHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				this.updateTextHandler = (UpDownEditedHandler)System.Delegate.Remove(this.updateTextHandler, value);
+				this.updateTextHandler -= value;
 			}
 		}
 
@@ -186,12 +185,12 @@ namespace RenviTra
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				this.validateTextHandler = (UpDownValidatedHandler)System.Delegate.Combine(this.validateTextHandler, value);
+				this.validateTextHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				this.validateTextHandler = (UpDownValidatedHandler)System.Delegate.Remove(this.validateTextHandler, value);
+				this.validateTextHandler -= value;
 			}
 		}
 
@@ -200,24 +199,24 @@ namespace RenviTra
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				this.valueChangedHandler = (ValueChangedHandler)System.Delegate.Combine(this.valueChangedHandler, value);
+				this.valueChangedHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				this.valueChangedHandler = (ValueChangedHandler)System.Delegate.Remove(this.valueChangedHandler, value);
+				this.valueChangedHandler -= value;
 			}
 		}
 
 		public override void DownButton()
 		{
-			int num = _Value;
-			int num2 = _Value - 1;
-			if (num2 < _Min)
+			int oldv = _Value;
+			int newv = _Value - 1;
+			if (newv < _Min)
 			{
-				num2 = _Min;
+				newv = _Min;
 			}
-			UpDownEventArgs e = new UpDownEventArgs(false, num, num2);
+			UpDownEventArgs e = new UpDownEventArgs(false, oldv, newv);
 			if (upDownHandler != null)
 			{
 				upDownHandler(this, e);
@@ -229,13 +228,13 @@ namespace RenviTra
 
 		public override void UpButton()
 		{
-			int num = _Value;
-			int num2 = _Value + 1;
-			if (num2 > _Max)
+			int oldv = _Value;
+			int newv = _Value + 1;
+			if (newv > _Max)
 			{
-				num2 = _Max;
+				newv = _Max;
 			}
-			UpDownEventArgs e = new UpDownEventArgs(true, num, num2);
+			UpDownEventArgs e = new UpDownEventArgs(true, oldv, newv);
 			if (upDownHandler != null)
 			{
 				upDownHandler(this, e);
@@ -262,25 +261,25 @@ namespace RenviTra
 		{
 			string str = Text;
 			int oldv = _Value;
-			// If parsing fails, num stays at the current value, so bad text reverts on refresh.
-			int num = _Value;
+			// If parsing fails, newv stays at the current value, so bad text reverts on refresh.
+			int newv = _Value;
 			try
 			{
-				num = int.Parse(str);
+				newv = int.Parse(str);
 			}
 			catch
 			{
 			}
 			if (validateTextHandler != null)
 			{
-				validateTextHandler(this, str, oldv, ref num);
+				validateTextHandler(this, str, oldv, ref newv);
 			}
-			base.UserEdit = false;
+			UserEdit = false;
 			// Unlike Value, typed input outside Min..Max is discarded, not clamped.
-			if (_Min <= num && num <= _Max)
+			if (_Min <= newv && newv <= _Max)
 			{
 				// Set directly, so OnValueChanged fires even when the value has not changed.
-				_Value = num;
+				_Value = newv;
 				if (valueChangedHandler != null)
 				{
 					valueChangedHandler(this, _Value);
