@@ -127,7 +127,7 @@ namespace MELRODEX
 
 		private void InitializeComponent()
 		{
-			ResourceManager resourceManager = new ResourceManager(typeof(MELRODEX.TotalWin));
+			ResourceManager resourceManager = new ResourceManager(typeof(TotalWin));
 			label1 = new Label();
 			label2 = new Label();
 			LevelKnob = new Knob();
@@ -217,7 +217,7 @@ namespace MELRODEX
 			FunctionSel.DropDownStyle = ComboBoxStyle.DropDownList;
 			FunctionSel.Font = new Font("Arial", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
 			FunctionSel.ForeColor = Color.Gold;
-			FunctionSel.Items.AddRange(new object[16]
+			FunctionSel.Items.AddRange(new object[]
 			{
 				"PRE-AMP CH A/B",
 				"BPM TAP",
@@ -243,21 +243,21 @@ namespace MELRODEX
 			FunctionSel.SelectedIndexChanged += FunctionSel_SelectedIndexChanged;
 			AutoScaleBaseSize = new Size(5, 13);
 			BgPat = (Bitmap)resourceManager.GetObject("$this.BgPat");
-			base.ClientSize = new Size(199, 98);
-			base.ControlBox = true;
-			base.Controls.Add(FunctionSel);
-			base.Controls.Add(label3);
-			base.Controls.Add(LevelUpDown);
-			base.Controls.Add(BpmUpDown);
-			base.Controls.Add(label2);
-			base.Controls.Add(label1);
-			base.Controls.Add(LevelKnob);
+			ClientSize = new Size(199, 98);
+			ControlBox = true;
+			Controls.Add(FunctionSel);
+			Controls.Add(label3);
+			Controls.Add(LevelUpDown);
+			Controls.Add(BpmUpDown);
+			Controls.Add(label2);
+			Controls.Add(label1);
+			Controls.Add(LevelKnob);
 			Font = new Font("Arial", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			base.FormBorderStyle = FormBorderStyle.FixedSingle;
-			base.Icon = (Icon)resourceManager.GetObject("$this.Icon");
-			base.KeyPreview = true;
-			base.Name = "TotalWin";
-			base.StartPosition = FormStartPosition.Manual;
+			FormBorderStyle = FormBorderStyle.FixedSingle;
+			Icon = (Icon)resourceManager.GetObject("$this.Icon");
+			KeyPreview = true;
+			Name = "TotalWin";
+			StartPosition = FormStartPosition.Manual;
 			Text = "Total";
 			ResumeLayout(false);
 		}
@@ -269,12 +269,12 @@ namespace MELRODEX
 		private void TrigTapping()
 		{
 			int tickCount = Environment.TickCount;
-			int num = tickCount - prevTime;
+			int elapsed = tickCount - prevTime;
 			prevTime = tickCount;
-			if (num < 2000)
+			if (elapsed < 2000)
 			{
-				// num now holds the oldest stored tap, which is overwritten by the current one.
-				num = tapTimes[tapPoint];
+				// The oldest stored tap is overwritten by the current one.
+				int oldest = tapTimes[tapPoint];
 				tapTimes[tapPoint++] = tickCount;
 				if (tapPoint >= 4)
 				{
@@ -286,7 +286,7 @@ namespace MELRODEX
 				}
 				// Average interval over up to four taps, e.g. four taps spanning 2000 ms give
 				// 2000/4 = 500 ms, so 60000/500 = 120 BPM.
-				BPM = 60000 / ((tickCount - num) / tapCount);
+				BPM = 60000 / ((tickCount - oldest) / tapCount);
 				return;
 			}
 			tapCount = 0;
@@ -360,8 +360,7 @@ namespace MELRODEX
 		private void LevelUpDown_OnUpdateText(object sender, int value, string oldstr, ref string newstr)
 		{
 			// Displays the stored level 0..49 as 2..100, e.g. 39 shows as 80.
-			int num = (value + 1) * 2;
-			newstr = num.ToString();
+			newstr = ((value + 1) * 2).ToString();
 		}
 
 		private void LevelUpDown_OnValidateText(object sender, string str, int oldv, ref int newv)
@@ -399,12 +398,12 @@ namespace MELRODEX
 		{
 			// WM_SYSCOMMAND with SC_CLOSE: the window is hidden instead of closed so it can be
 			// shown again.
-			if (m.Msg == 274 && (m.WParam.ToInt32() & 0xFFF0) == 61536)
+			if (m.Msg == 0x112 && (m.WParam.ToInt32() & 0xFFF0) == 0xF060)
 			{
 				Hide();
-				if (base.WindowState != FormWindowState.Normal)
+				if (WindowState != FormWindowState.Normal)
 				{
-					base.WindowState = FormWindowState.Normal;
+					WindowState = FormWindowState.Normal;
 				}
 			}
 			else

@@ -37,7 +37,7 @@ namespace MELRODEX
 
 		private void InitializeComponent()
 		{
-			ResourceManager resourceManager = new ResourceManager(typeof(MELRODEX.WahWin));
+			ResourceManager resourceManager = new ResourceManager(typeof(WahWin));
 			SuspendLayout();
 			TypeSelector.Name = "TypeSelector";
 			TypeSelector.SelectedIndexChanged += TypeSelector_SelectedIndexChanged;
@@ -57,11 +57,11 @@ namespace MELRODEX
 			ModOnOff.Click += ModOnOff_Click;
 			AutoScaleBaseSize = new Size(5, 13);
 			BgPat = (Bitmap)resourceManager.GetObject("$this.BgPat");
-			base.ClientSize = new Size(388, 98);
-			base.Icon = (Icon)resourceManager.GetObject("$this.Icon");
+			ClientSize = new Size(388, 98);
+			Icon = (Icon)resourceManager.GetObject("$this.Icon");
 			Name = "WahWin";
 			ParChangeMod = 2;
-			base.StartPosition = FormStartPosition.Manual;
+			StartPosition = FormStartPosition.Manual;
 			Text = "Wah/EFX1";
 			ResumeLayout(false);
 		}
