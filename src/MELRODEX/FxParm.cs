@@ -1,7 +1,3 @@
-using System.Resources;
-using System.Windows.Forms;
-using RenviTra;
-
 namespace MELRODEX
 {
 	/// <summary>

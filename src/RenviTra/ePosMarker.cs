@@ -1,7 +1,4 @@
 using System;
-using System.Resources;
-using System.Windows.Forms;
-using WinMM.Midi;
 
 namespace RenviTra
 {
