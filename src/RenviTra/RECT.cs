@@ -1,9 +1,5 @@
-using System;
-
 namespace RenviTra
 {
-	internal delegate IntPtr OfnHookProc(IntPtr hWnd, ushort msg, int wParam, int lParam);
-
 	/// <summary>
 	/// Fields run left, top, right, bottom to match the native rectangle order.
 	/// </summary>
