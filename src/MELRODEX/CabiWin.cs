@@ -189,7 +189,7 @@ namespace MELRODEX
 		/// The setters change only Cabi and the controls. Sending to the device is left to the
 		/// event handlers.
 		/// </summary>
-		public new bool OnOff {
+		public bool OnOff {
 			get { return Cabi.onoff; }
 			set {
 				if(value != Cabi.onoff) {
